@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
@@ -89,8 +90,8 @@ namespace ProceduralWorldGenerator
 
                     if (distance <= viewDistance)
                     {
-                        x = (int)(viewPoint.X + dx);
-                        y = (int)(viewPoint.Y + dy);
+                        x = (int)Math.Floor(viewPoint.X + dx);
+                        y = (int)Math.Floor(viewPoint.Y + dy);
 
                         if (grids.contains(x, y))
                         {
@@ -126,7 +127,7 @@ namespace ProceduralWorldGenerator
 
             // The terrain is rebuilt only when the view point enters another whole cell, not on
             // every step.
-            if ((int)viewPoint.X != (int)lastPoint.X || (int)viewPoint.Y != (int)lastPoint.Y)
+            if (Math.Floor(viewPoint.X) != Math.Floor(lastPoint.X) || Math.Floor(viewPoint.Y) != Math.Floor(lastPoint.Y))
             {
                 setCurrentView();
                 create3D();
