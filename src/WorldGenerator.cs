@@ -525,7 +525,7 @@ namespace ProceduralWorldGenerator
         {
             // Overall progress is (phase + fraction) / phases; phase 1 at half done gives 1.5 / 4
             // = 0.375.
-            double totprogress = (double)(phase + subprogress) / totphases;
+            double totprogress = (phase + subprogress) / totphases;
             OnUpdateProgress(totprogress);
         }
 
