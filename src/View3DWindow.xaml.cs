@@ -53,16 +53,14 @@ namespace ProceduralWorldGenerator
             // is 2 * viewDistance wide. For a matrix of 64 and the default distance of 4, the view
             // point (0,0) starts at 28.
             double x = viewPoint.X + generator.matrixSize / 2 - viewDistance;
-            double y = viewPoint.Y + generator.matrixSize / 2 - viewDistance; ;
+            double y = viewPoint.Y + generator.matrixSize / 2 - viewDistance;
 
             overview.setCurrentView(x, y, viewDistance * 2, viewDistance * 2);
         }
 
         private void create3D()
         {
-            const int Z_SIZE = 64;
-
-            int gridSize = Z_SIZE;
+            const int gridSize = 64;
 
             GridData grid;
             int dx, dy, x, y;
